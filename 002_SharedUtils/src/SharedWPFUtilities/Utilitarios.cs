@@ -1,0 +1,9 @@
+namespace SharedWPFUtilities
+{
+    class Utilitarios
+    {
+        private void CreateShortcut()
+        {
+        }
+    }
+}
