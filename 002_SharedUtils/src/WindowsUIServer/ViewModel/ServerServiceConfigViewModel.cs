@@ -459,14 +459,14 @@ namespace WindowsUIServer.ViewModel
             // the service reports the same port; otherwise it is an error.
             if (WindowsUI_WindowsService_SharedServer.Utilitarios.PortInUse(PortaServidorRetaguarda))
             {
-                if (WindowsUIServerRetaguardaClientIPC.Instance.WindowsServiceIPCConnection_CurrentState == WCF_IPC_Library.IPCClientConnectionState.Disconnected
-                    || WindowsUIServerRetaguardaClientIPC.Instance.WindowsServiceIPCConnection_CurrentState == WCF_IPC_Library.IPCClientConnectionState.Connecting)
+                if (WindowsUIServerRetaguardaClientIPC.Instance.WindowsServiceIPCConnection_CurrentState == WCF_IPC_Library.IPCClientConnectionState.Desconectado
+                    || WindowsUIServerRetaguardaClientIPC.Instance.WindowsServiceIPCConnection_CurrentState == WCF_IPC_Library.IPCClientConnectionState.Conectando)
                 {
                     _msg = "Porta TCP já em uso.";
                     _titulo = "Erro";
                     _icone = MessageIcon.Error;
                 }
-                else if (WindowsUIServerRetaguardaClientIPC.Instance.WindowsServiceIPCConnection_CurrentState == WCF_IPC_Library.IPCClientConnectionState.Connected)
+                else if (WindowsUIServerRetaguardaClientIPC.Instance.WindowsServiceIPCConnection_CurrentState == WCF_IPC_Library.IPCClientConnectionState.Conectado)
                 {
                     var currentPortInUse = await WindowsUIServerRetaguardaClientIPC.Instance.GetCurrentPortTCPAsync();
 
@@ -603,7 +603,7 @@ namespace WindowsUIServer.ViewModel
                 + This[BindableBase.GetPropertyName<string>(() => InstanciaDataBaseNomeBancoDados)]
                 + This[BindableBase.GetPropertyName<string>(() => InstanciaDataBaseUsuario)]
                 + This[BindableBase.GetPropertyName<string>(() => InstanciaDatabaseSenha)]))
-                && WindowsUIServerRetaguardaClientIPC.Instance.WindowsServiceIPCConnection_CurrentState == WCF_IPC_Library.IPCClientConnectionState.Connected;
+                && WindowsUIServerRetaguardaClientIPC.Instance.WindowsServiceIPCConnection_CurrentState == WCF_IPC_Library.IPCClientConnectionState.Conectado;
         }
         public Task TestarConexaoInstanciaDataBase()
         {
