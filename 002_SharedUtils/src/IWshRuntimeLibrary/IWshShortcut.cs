@@ -7,11 +7,13 @@ namespace IWshRuntimeLibrary
 
     /// <summary>
     /// Embedded COM interop interface with type equivalence, matched to the COM type by this GUID,
-    /// so only the members declared here can be called.
+    /// so only the members declared here can be called. They are called through IDispatch by their
+    /// DispIds, since the members left out would shift the slots of a vtable call.
     /// </summary>
     [ComImport]
     [TypeIdentifier]
     [Guid("F935DC23-1CF0-11D0-ADB9-00C04FD58A0B")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [DefaultMember("FullName")]
     public interface IWshShortcut
     {
