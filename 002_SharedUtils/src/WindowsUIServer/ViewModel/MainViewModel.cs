@@ -9,7 +9,6 @@ using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Mvvm.POCO;
 using DevExpress.Xpf.Core;
 using SharedWPFUtilities;
-using WindowsUIServer.Models;
 using WindowsUIServer.Windows;
 
 namespace WindowsUIServer.ViewModel
@@ -39,7 +38,7 @@ namespace WindowsUIServer.ViewModel
 
                 Application.Current.Dispatcher.Invoke(() =>
             {
-                NotificationService.CreatePredefinedNotification("Selnerel Synchronization Server", e).ShowAsync();
+                NotificationService.CreatePredefinedNotification("Selnerel Synchronization Server", e, "").ShowAsync();
             });
         }
 
