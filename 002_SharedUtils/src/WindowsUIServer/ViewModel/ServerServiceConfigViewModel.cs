@@ -117,13 +117,12 @@ namespace WindowsUIServer.ViewModel
         {
             get
             {
-                // Both sides default to true: with no section, auto-detect is on; the setter
-                // compares against true when the key is missing, while the getter's GetBoolean has
-                // no default given.
+                // Both sides default to true: with no section or no key, auto-detect is on, and the
+                // setter compares against true when the key is missing.
                 if (EditableServiceXmlConfig.Configs["ServidorWeb"] == null)
                     return true;
                 else
-                    return EditableServiceXmlConfig.Configs["ServidorWeb"].GetBoolean("DetectarIPAutomaticamente");
+                    return EditableServiceXmlConfig.Configs["ServidorWeb"].GetBoolean("DetectarIPAutomaticamente", true);
             }
             set
             {
@@ -205,7 +204,7 @@ namespace WindowsUIServer.ViewModel
                 if (EditableServiceXmlConfig.Configs["RetaguardaSQLServer"] == null)
                     return true;
                 else
-                    return EditableServiceXmlConfig.Configs["RetaguardaSQLServer"].GetBoolean("WindowsAuthentication");
+                    return EditableServiceXmlConfig.Configs["RetaguardaSQLServer"].GetBoolean("WindowsAuthentication", true);
             }
             set
             {
@@ -468,17 +467,28 @@ namespace WindowsUIServer.ViewModel
                 }
                 else if (WindowsUIServerRetaguardaClientIPC.Instance.WindowsServiceIPCConnection_CurrentState == WCF_IPC_Library.IPCClientConnectionState.Conectado)
                 {
-                    var currentPortInUse = await WindowsUIServerRetaguardaClientIPC.Instance.GetCurrentPortTCPAsync();
+                    try
+                    {
+                        var currentPortInUse = await WindowsUIServerRetaguardaClientIPC.Instance.GetCurrentPortTCPAsync();
 
-                    if (PortaServidorRetaguarda == currentPortInUse)
-                    {
-                        _msg = "Porta TCP que já esta em uso atualmente pelo Serviço.";
-                        _titulo = "Atenção";
-                        _icone = MessageIcon.Warning;
+                        if (PortaServidorRetaguarda == currentPortInUse)
+                        {
+                            _msg = "Porta TCP que já esta em uso atualmente pelo Serviço.";
+                            _titulo = "Atenção";
+                            _icone = MessageIcon.Warning;
+                        }
+                        else
+                        {
+                            _msg = "Porta TCP já em uso por outro aplicativo";
+                            _titulo = "Erro";
+                            _icone = MessageIcon.Error;
+                        }
                     }
-                    else
+                    catch (Exception)
                     {
-                        _msg = "Porta TCP já em uso por outro aplicativo";
+                        // The IPC call failed (e.g. the link dropped), so the port's owner stays
+                        // unconfirmed.
+                        _msg = "Porta TCP já em uso, porem não é possível confirmar qual aplicativo que esta utilizando a mesma.";
                         _titulo = "Erro";
                         _icone = MessageIcon.Error;
                     }
@@ -576,11 +586,19 @@ namespace WindowsUIServer.ViewModel
             else
             {
                 // Restart comes after the file is written so the service starts with the new
-                // settings.
-                await ReiniciaWindowsService();
+                // settings. A failed stop or start is reported; the file stays saved.
+                try
+                {
+                    await ReiniciaWindowsService();
 
-                SetIsBusy(false);
-                MessageBoxService.ShowMessage("Configurações Salvas com Sucesso!", "Salvando Configurações", MessageButton.OK, MessageIcon.Information);
+                    SetIsBusy(false);
+                    MessageBoxService.ShowMessage("Configurações Salvas com Sucesso!", "Salvando Configurações", MessageButton.OK, MessageIcon.Information);
+                }
+                catch (Exception ex)
+                {
+                    SetIsBusy(false);
+                    MessageBoxService.ShowMessage("Configurações Salvas, porém não foi possível reiniciar o Serviço:" + Environment.NewLine + ex.Message, "Falha", MessageButton.OK, MessageIcon.Error);
+                }
 
                 // Reloading both sources resets the snapshot, so ConfigChanged goes back to false
                 // and Save disables.
@@ -619,8 +637,16 @@ namespace WindowsUIServer.ViewModel
             this.SetIsBusy(true, "Testando Conexão...");
 
             // Credentials are passed to the service, which performs the connection; Item1 is
-            // success and Item2 the failure text.
-            var RetornoMetodoTestaConexao = await WindowsUIServerRetaguardaClientIPC.Instance.TestDataBaseConnectionAsync(InstanciaDataBaseNome, InstanciaDataBaseAutenticacaoWindows, InstanciaDataBaseUsuario, InstanciaDatabaseSenha, InstanciaDataBaseNomeBancoDados);
+            // success and Item2 the failure text. A failed IPC call is reported as a failed test.
+            Tuple<bool, string> RetornoMetodoTestaConexao;
+            try
+            {
+                RetornoMetodoTestaConexao = await WindowsUIServerRetaguardaClientIPC.Instance.TestDataBaseConnectionAsync(InstanciaDataBaseNome, InstanciaDataBaseAutenticacaoWindows, InstanciaDataBaseUsuario, InstanciaDatabaseSenha, InstanciaDataBaseNomeBancoDados);
+            }
+            catch (Exception ex)
+            {
+                RetornoMetodoTestaConexao = new Tuple<bool, string>(false, ex.Message);
+            }
 
             this.SetIsBusy(false);
             if (RetornoMetodoTestaConexao.Item1)
