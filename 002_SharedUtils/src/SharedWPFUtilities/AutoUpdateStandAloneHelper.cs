@@ -1,5 +1,6 @@
 using LogServiceLibrary;
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Windows;
@@ -133,9 +134,21 @@ namespace SharedWPFUtilities
             bool IsRunning = false;
             foreach (Process process in Process.GetProcessesByName(FileName))
             {
-                if (process.MainModule.FileName.StartsWith(FilePath, StringComparison.InvariantCultureIgnoreCase))
+                using (process)
                 {
-                    IsRunning = true;
+                    try
+                    {
+                        if (process.MainModule.FileName.StartsWith(FilePath, StringComparison.InvariantCultureIgnoreCase))
+                        {
+                            IsRunning = true;
+                        }
+                    }
+                    catch (Win32Exception)
+                    {
+                        // An elevated process (such as the updater itself) denies reading its
+                        // main module; a process of this name is running all the same.
+                        IsRunning = true;
+                    }
                 }
             }
             return IsRunning;
