@@ -37,9 +37,12 @@ namespace SharedUtils
                 var prc = new Process();
                 prc.EnableRaisingEvents = true;
                 prc = Process.Start(procStartInfo);
-                // Blocks the caller until the process exits, with no timeout.
-                prc.WaitForExit();
-                Resultado = prc.ExitCode;
+                using (prc)
+                {
+                    // Blocks the caller until the process exits, with no timeout.
+                    prc.WaitForExit();
+                    Resultado = prc.ExitCode;
+                }
             }
             catch (Win32Exception Ex)
             {

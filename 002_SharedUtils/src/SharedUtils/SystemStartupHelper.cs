@@ -40,8 +40,8 @@ namespace SharedUtils
                 rk.GetValueNames().Where(k => k == AppName).Count() == 0)
             {
                 rk.SetValue(AppName, "\"" + Path + "\"");
-                rk.Close();
             }
+            rk?.Close();
 
         }
 
@@ -62,8 +62,8 @@ namespace SharedUtils
                 rk.GetValueNames().Where(k => k == AppName).Count() > 0)
             {
                 rk.DeleteValue(AppName);
-                rk.Close();
             }
+            rk?.Close();
         }
         #endregion
     }
