@@ -54,6 +54,9 @@ namespace WindowsUIServer
 
         public override void Uninstall(IDictionary savedState)
         {
+            // Removes what Commit created: the startup entry and the desktop shortcut.
+            SystemStartupHelper.RemoveStartup(AppName, SystemStartupHelper.TipoInicializacao.LocalMachine);
+            System.IO.File.Delete(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory), AppName) + ".lnk");
             base.Uninstall(savedState);
         }
 
