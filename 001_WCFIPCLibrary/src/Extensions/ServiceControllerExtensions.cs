@@ -50,30 +50,34 @@ namespace WCF_IPC_Library.Extensions
                     // front of a quote is not doubled again. For example, a'b becomes a\'b in the
                     // WQL string literal.
                     string nomeEscapado = service.ServiceName.Replace("\\", "\\\\").Replace("'", "\\'");
-                    var searcher = new ManagementObjectSearcher(string.Format("SELECT StartMode FROM Win32_Service WHERE Name = '{0}'", nomeEscapado));
-
-                    if (searcher == null)
-                        throw new ArgumentException("Nenhum serviço foi encontrado com esse nome", "ServiceName");
-
-                    // Only the first returned row is read. If WMI returns no row, sm stays
-                    // Disabled.
-                    foreach (ManagementObject queryObj in searcher.Get())
+                    using (var searcher = new ManagementObjectSearcher(string.Format("SELECT StartMode FROM Win32_Service WHERE Name = '{0}'", nomeEscapado)))
                     {
-                        S = queryObj.GetPropertyValue("StartMode").ToString();
-                        // Any StartMode other than "Auto" or "Manual" maps to Disabled.
-                        switch (S)
+                        if (searcher == null)
+                            throw new ArgumentException("Nenhum serviço foi encontrado com esse nome", "ServiceName");
+
+                        // Only the first returned row is read. If WMI returns no row, sm stays
+                        // Disabled.
+                        using (ManagementObjectCollection resultados = searcher.Get())
                         {
-                            case "Auto":
-                                sm = ServiceStartMode.Automatic;
+                            foreach (ManagementObject queryObj in resultados)
+                            {
+                                S = queryObj.GetPropertyValue("StartMode").ToString();
+                                // Any StartMode other than "Auto" or "Manual" maps to Disabled.
+                                switch (S)
+                                {
+                                    case "Auto":
+                                        sm = ServiceStartMode.Automatic;
+                                        break;
+                                    case "Manual":
+                                        sm = ServiceStartMode.Manual;
+                                        break;
+                                    default:
+                                        sm = ServiceStartMode.Disabled;
+                                        break;
+                                }
                                 break;
-                            case "Manual":
-                                sm = ServiceStartMode.Manual;
-                                break;
-                            default:
-                                sm = ServiceStartMode.Disabled;
-                                break;
+                            }
                         }
-                        break;
                     }
                 }
                 else
@@ -135,8 +139,17 @@ namespace WCF_IPC_Library.Extensions
                 case ServiceControllerStatus.Running: // o serviço já está Executando, nada a fazer..
                     break;
 
+                case ServiceControllerStatus.Paused:
+                    // Start() refuses a paused service, so it is continued instead.
+                    service.Continue();
+                    service.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 0, 30));
+                    break;
+
                 default:
-                    // StopPending and Paused states also reach Start() here.
+                    // Start() refuses a service that is still stopping, so the stop is awaited
+                    // first, with the same 30-second limit.
+                    if (service.Status == ServiceControllerStatus.StopPending)
+                        service.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 0, 30));
                     service.Start();
                     service.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 0, 30));
                     break;
