@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using WCF_IPC_Library;
 using System.ServiceModel;
+using WindowsUI_WindowsService_SharedServer.IPC;
 using WindowsUI_WindowsService_SharedServer.IPC.DTO;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
@@ -42,7 +43,7 @@ namespace WindowsUIServer
             CallbackImplementations.OnHubStateChanged += CallbackImplementation_OnHubStateChanged;
             CallbackImplementations.OnHubClientConnectionStateChanged += CallbackImplementation_OnHubClientConnectionStateChanged;
 
-            base.Initialize("SelnerelSyncServerService", NomeExecutavelCorrente, CallbackImplementations, "SelnerelSyncWCFServiceRetaguardaIPC");
+            base.Initialize(ConstantesIPC.NomeWindowsService, NomeExecutavelCorrente, CallbackImplementations, ConstantesIPC.NomeNamedPipe);
         }
 
         private void CallbackImplementation_OnHubClientConnectionStateChanged(object sender, string e)

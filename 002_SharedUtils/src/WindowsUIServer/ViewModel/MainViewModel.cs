@@ -9,6 +9,7 @@ using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Mvvm.POCO;
 using DevExpress.Xpf.Core;
 using SharedWPFUtilities;
+using WindowsUI_WindowsService_SharedServer.IPC;
 using WindowsUIServer.Windows;
 
 namespace WindowsUIServer.ViewModel
@@ -169,7 +170,7 @@ namespace WindowsUIServer.ViewModel
 
         public void ShowEventServiceViewer()
         {
-            string strCommandParameters = @"/c:" + App.LogName + @" /f:*[System[Provider[@Name='SelnerelSyncServerService']]]";
+            string strCommandParameters = @"/c:" + App.LogName + @" /f:*[System[Provider[@Name='" + ConstantesIPC.NomeWindowsService + @"']]]";
 
             Process.Start("eventvwr", strCommandParameters);
         }

@@ -13,6 +13,7 @@ using System.Windows;
 using WindowsUIServer.ViewModel;
 using WCF_IPC_Library.Extensions;
 using System.ServiceProcess;
+using WindowsUI_WindowsService_SharedServer.IPC;
 
 namespace WindowsUIServer.ViewModel
 {
@@ -44,10 +45,10 @@ namespace WindowsUIServer.ViewModel
         {
             if (!ViewModelBase.IsInDesignMode)
             {
-                _windowsService = new ServiceController("SelnerelSyncServerService");
+                _windowsService = new ServiceController(ConstantesIPC.NomeWindowsService);
                 this.OnLoadServiceXmlConfig = new XmlConfigSource();
                 this.EditableServiceXmlConfig = new XmlConfigSource();
-                this.PathArquivoServiceConfig = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"..\Service\ServerSynchService.config"));
+                this.PathArquivoServiceConfig = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConstantesIPC.NomeArquivoConfiguracaoServico));
             }
         }
 
@@ -709,7 +710,7 @@ namespace WindowsUIServer.ViewModel
         {
             // Restart only when running; a stopped, non-disabled service is started only if the
             // user agrees, and other states (pending, paused) are left as they are.
-            if (_windowsService.Instalado("SelnerelSyncServerService"))
+            if (_windowsService.Instalado(ConstantesIPC.NomeWindowsService))
             {
                 if (_windowsService.RefreshedStatus() == ServiceControllerStatus.Running)
                 {

@@ -13,7 +13,7 @@ namespace WindowsUI_WindowsService_SharedServer.IPC
         public const string NomeNamedPipe = "SelnerelSyncWCFServiceRetaguardaIPC";
 
         /// <summary>
-        /// Relative path, resolved against the process working directory.
+        /// Relative path, resolved against the program's folder (AppDomain BaseDirectory).
         /// </summary>
         public const string NomeArquivoConfiguracaoServico = @"..\Service\ServerSynchService.config";
 
