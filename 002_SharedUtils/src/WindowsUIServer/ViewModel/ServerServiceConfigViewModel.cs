@@ -4,7 +4,6 @@ using DevExpress.Mvvm.POCO;
 using Nini.Config;
 using System;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Text;
 using System.Threading.Tasks;
 using System.ComponentModel;
@@ -286,14 +285,13 @@ namespace WindowsUIServer.ViewModel
         {
             get
             {
-                IDataErrorInfo This = this;
-                if (!String.IsNullOrEmpty((This[BindableBase.GetPropertyName<int>(() => PortaServidorRetaguarda)]
-                + This[BindableBase.GetPropertyName<String>(() => InstanciaDataBaseNome)]
-                + This[BindableBase.GetPropertyName<String>(() => InstanciaDataBaseNomeBancoDados)]
-                + This[BindableBase.GetPropertyName<String>(() => InstanciaDataBaseUsuario)]
-                + This[BindableBase.GetPropertyName<String>(() => InstanciaDatabaseSenha)]
-                + This[BindableBase.GetPropertyName<String>(() => EnderecoOuIP)]
-                + This[BindableBase.GetPropertyName<Boolean>(() => DetectarIPAutomaticamente)])))
+                if (!String.IsNullOrEmpty((this[BindableBase.GetPropertyName<int>(() => PortaServidorRetaguarda)]
+                + this[BindableBase.GetPropertyName<String>(() => InstanciaDataBaseNome)]
+                + this[BindableBase.GetPropertyName<String>(() => InstanciaDataBaseNomeBancoDados)]
+                + this[BindableBase.GetPropertyName<String>(() => InstanciaDataBaseUsuario)]
+                + this[BindableBase.GetPropertyName<String>(() => InstanciaDatabaseSenha)]
+                + this[BindableBase.GetPropertyName<String>(() => EnderecoOuIP)]
+                + this[BindableBase.GetPropertyName<Boolean>(() => DetectarIPAutomaticamente)])))
                 {
                     return ("Favor Verificar dados Digitados.");
                 }
@@ -312,7 +310,6 @@ namespace WindowsUIServer.ViewModel
                 String _instanciaDataBaseUsuario = BindableBase.GetPropertyName<String>(() => InstanciaDataBaseUsuario);
                 String _instanciaDatabaseSenha = BindableBase.GetPropertyName<String>(() => InstanciaDatabaseSenha);
                 String _enderecoOuIP = BindableBase.GetPropertyName<String>(() => EnderecoOuIP);
-                BindableBase.GetPropertyName<Boolean>(() => DetectarIPAutomaticamente);
 
 
                 if (columnName == _portaServidorRetaguarda)
@@ -404,8 +401,7 @@ namespace WindowsUIServer.ViewModel
 
         public Task LoadData()
         {
-            var task = Task.Factory.StartNew(LoadDataCore);
-            return task;
+            return Task.Factory.StartNew(LoadDataCore);
         }
         private void LoadDataCore()
         {
@@ -442,8 +438,7 @@ namespace WindowsUIServer.ViewModel
 
         public Task TestePorta()
         {
-            var task = Task.Factory.StartNew(TestePortaCore);
-            return task;
+            return Task.Factory.StartNew(TestePortaCore);
         }
         /// <summary>
         /// async void inside StartNew: the returned Task finishes at the first await, so callers
@@ -520,7 +515,7 @@ namespace WindowsUIServer.ViewModel
                 return true;
 
             // Only the port's validation gates this command; the other fields do not matter here.
-            return String.IsNullOrEmpty((this as IDataErrorInfo)[BindableBase.GetPropertyName((Expression<Func<int>>)(() => PortaServidorRetaguarda))]);
+            return String.IsNullOrEmpty(this[BindableBase.GetPropertyName(() => PortaServidorRetaguarda)]);
         }
 
         public Boolean CanSave()
@@ -530,7 +525,7 @@ namespace WindowsUIServer.ViewModel
             {
                 // Saving needs no validation errors and at least one key that differs from the
                 // loaded snapshot.
-                if (!String.IsNullOrEmpty((this as IDataErrorInfo).Error))
+                if (!String.IsNullOrEmpty(Error))
                 {
                     _returno = false;
                 }
@@ -615,19 +610,17 @@ namespace WindowsUIServer.ViewModel
             if (ViewModelBase.IsInDesignMode)
                 return true;
 
-            IDataErrorInfo This = this;
             // The database test goes through the running service over IPC, so it needs valid
             // fields and a connected link.
-            return String.IsNullOrEmpty((This[BindableBase.GetPropertyName<string>(() => InstanciaDataBaseNome)]
-                + This[BindableBase.GetPropertyName<string>(() => InstanciaDataBaseNomeBancoDados)]
-                + This[BindableBase.GetPropertyName<string>(() => InstanciaDataBaseUsuario)]
-                + This[BindableBase.GetPropertyName<string>(() => InstanciaDatabaseSenha)]))
+            return String.IsNullOrEmpty((this[BindableBase.GetPropertyName<string>(() => InstanciaDataBaseNome)]
+                + this[BindableBase.GetPropertyName<string>(() => InstanciaDataBaseNomeBancoDados)]
+                + this[BindableBase.GetPropertyName<string>(() => InstanciaDataBaseUsuario)]
+                + this[BindableBase.GetPropertyName<string>(() => InstanciaDatabaseSenha)]))
                 && WindowsUIServerRetaguardaClientIPC.Instance.WindowsServiceIPCConnection_CurrentState == WCF_IPC_Library.IPCClientConnectionState.Conectado;
         }
         public Task TestarConexaoInstanciaDataBase()
         {
-            var task = Task.Factory.StartNew(TestarConexaoInstanciaDataBaseCore);
-            return task;
+            return Task.Factory.StartNew(TestarConexaoInstanciaDataBaseCore);
         }
         private async void TestarConexaoInstanciaDataBaseCore()
         {
