@@ -23,7 +23,6 @@ namespace SharedUtils
         {
             get
             {
-                string result = string.Empty;
                 var ver = assembly.GetName().Version;
                 if (ver != null)
                     return ver.ToString();

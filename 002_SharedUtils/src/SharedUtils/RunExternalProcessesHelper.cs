@@ -34,9 +34,7 @@ namespace SharedUtils
                 {
                     procStartInfo.Verb = "runas";
                 }
-                var prc = new Process();
-                prc.EnableRaisingEvents = true;
-                prc = Process.Start(procStartInfo);
+                var prc = Process.Start(procStartInfo);
                 using (prc)
                 {
                     // Blocks the caller until the process exits, with no timeout.
@@ -44,7 +42,7 @@ namespace SharedUtils
                     Resultado = prc.ExitCode;
                 }
             }
-            catch (Win32Exception Ex)
+            catch (Win32Exception)
             {
                 return false;
             }
@@ -74,7 +72,7 @@ namespace SharedUtils
                 }
                 Process.Start(procStartInfo);
             }
-            catch (Win32Exception Ex)
+            catch (Win32Exception)
             {
                 return false;
             }
