@@ -87,10 +87,9 @@ namespace WindowsUIServer
         /// </summary>
         private async void WindowsServiceClientIPC_Aberto(object sender, EventArgs e)
         {
-            var task = GetCurrentHubStateAsync();
             try
             {
-                var CurrentHubState = await task;
+                var CurrentHubState = await GetCurrentHubStateAsync();
                 HubState_Old = HubState_Current;
                 HubState_Current = CurrentHubState;
             }
