@@ -37,7 +37,7 @@ namespace WCF_IPC_Library.Extensions
         // Verifica o StartMode do serviço.
         public static ServiceStartMode StartMode(this ServiceController service)
         {
-            string S = "";
+            string valorStartMode = "";
 
             ServiceStartMode sm = ServiceStartMode.Disabled;
 
@@ -61,9 +61,9 @@ namespace WCF_IPC_Library.Extensions
                         {
                             foreach (ManagementObject queryObj in resultados)
                             {
-                                S = queryObj.GetPropertyValue("StartMode").ToString();
+                                valorStartMode = queryObj.GetPropertyValue("StartMode").ToString();
                                 // Any StartMode other than "Auto" or "Manual" maps to Disabled.
-                                switch (S)
+                                switch (valorStartMode)
                                 {
                                     case "Auto":
                                         sm = ServiceStartMode.Automatic;
